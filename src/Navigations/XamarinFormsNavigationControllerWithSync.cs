@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
-using Solribex.Collections;
 using Solribex.Presentation.View.UseCase;
 using Solribex.Validation;
 using Xamarin.Forms;

@@ -1,0 +1,12 @@
+namespace Solribex.Presentation.View
+{
+    public enum EventLevel
+    {
+        Trace,
+        Debug,
+        Information,
+        Warning,
+        Error,
+        Fatal
+    }
+}

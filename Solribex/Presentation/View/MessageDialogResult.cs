@@ -1,0 +1,10 @@
+namespace Solribex.Presentation.View
+{
+    public enum MessageDialogResult
+    {
+        None,
+        Ok,
+        Yes,
+        No
+    }
+}

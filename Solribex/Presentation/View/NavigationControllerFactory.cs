@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace Solribex.Presentation.View
+{
+    public interface NavigationControllerFactory
+    {
+        NavigationController Create();
+
+        Task<NavigationController> CreateAsync();
+    }
+}
