@@ -92,6 +92,24 @@ namespace Solribex.Presentation.View.XamarinForms.Tests
             Assert.Equal("The navigation controller stack is empty.", error.Message);
         }
 
+        private sealed class Headless : PresenterBase<TextModel, string, string>
+        {
+            public string Title => "Headless";
+
+            public Task<string> RunAsync(string input, PresentationExecutionContext context, CancellationToken cancellationToken)
+                => Task.FromResult(input);
+        }
+
+        [Fact]
+        public async Task PresentersThatCannotBeShownAreRefused()
+        {
+            var controller = (XamarinFormsNavigationController)Factory().Create();
+
+            await Assert.ThrowsAsync<InvalidOperationException>(() => controller.PushAsync(new Headless(), "input"));
+            await Assert.ThrowsAsync<ArgumentException>(() => controller.RootAsync(new Headless(), "input"));
+            Assert.Equal(0, controller.NavigationStackCount);
+        }
+
         private sealed class NumberModel : PresentationModelBase<int, int>
         {
         }
