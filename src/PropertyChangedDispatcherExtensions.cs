@@ -42,10 +42,10 @@ namespace Solribex.Presentation.View.XamarinForms
                 return false;
             }
 
-            // A null value is never written, so this overload cannot clear a property;
-            // value.Equals is only reached with a non-null value, and backingField may be null
-            // there.
-            if (value == null ||
+            // A null value differs here from the stored value, so it is written and clears the
+            // property; value.Equals is only reached with a non-null value, and backingField may
+            // be null there.
+            if (value != null &&
                 value.Equals(backingField))
             {
                 return false;

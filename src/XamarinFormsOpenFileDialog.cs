@@ -18,7 +18,7 @@ namespace Solribex.Presentation.View.XamarinForms
         /// <summary>
         /// Keys are full paths and values are open streams the caller must dispose. A cancelled
         /// pick yields an empty dictionary, and picking the same path twice would throw on the
-        /// duplicate key.
+        /// duplicate key, after closing the streams already opened.
         /// </summary>
         public async Task<Dictionary<string, Stream>> OpenAsync(bool multipleSelect, IEnumerable<string> filterTypes)
         {
@@ -26,7 +26,7 @@ namespace Solribex.Presentation.View.XamarinForms
             this.filterTypes = filterTypes;
 
             FilePickerFileType fileTypes;
-            // With no filter, an empty platform map is passed, so the picker applies no type
+            // With no filter, no file types are passed, so the picker applies no type
             // restriction.
             if (this.filterTypes != null)
                 fileTypes = new FilePickerFileType(
@@ -42,8 +42,7 @@ namespace Solribex.Presentation.View.XamarinForms
                         },
                     });
             else
-                fileTypes = new FilePickerFileType(
-                    new Dictionary<DevicePlatform, IEnumerable<string>> { });
+                fileTypes = null;
 
             FileResult[] fileResults;
             if (MultipleSelect)
@@ -70,13 +69,22 @@ namespace Solribex.Presentation.View.XamarinForms
             }
 
             var streamDictionary = new Dictionary<string, Stream>();
-            foreach (var fileResult in fileResults)
+            try
             {
-                if (fileResult == null) continue;
+                foreach (var fileResult in fileResults)
+                {
+                    if (fileResult == null) continue;
 
-                streamDictionary.Add(
-                    fileResult.FullPath,
-                    await fileResult.OpenReadAsync().WithSync());
+                    streamDictionary.Add(
+                        fileResult.FullPath,
+                        await fileResult.OpenReadAsync().WithSync());
+                }
+            }
+            catch
+            {
+                foreach (var stream in streamDictionary.Values)
+                    stream?.Dispose();
+                throw;
             }
 
             return streamDictionary;

@@ -50,10 +50,13 @@ namespace Solribex.Presentation.View.XamarinForms
                     FileTypes = fileTypes
                 }).WithSync();
 
-                // If the second pick is cancelled, shpStream is left open and is not returned to
+                // If the second pick is cancelled, shpStream is closed as it is not returned to
                 // the caller.
                 if (fileResult == null)
+                {
+                    shpStream.Dispose();
                     return (null, null);
+                }
 
                 var dbfStream = await fileResult.OpenReadAsync().WithSync();
 

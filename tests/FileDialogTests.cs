@@ -65,12 +65,15 @@ namespace Solribex.Presentation.View.XamarinForms.Tests
         [InlineData(true)]
         public async Task ACancelledShapeFilePickGivesNoStreams(bool atTheSecondPick)
         {
-            Terminal.Type(atTheSecondPick ? File("shp", 1) + "\n\n" : "\n");
+            var shp = File("shp", 1);
+            Terminal.Type(atTheSecondPick ? shp + "\n\n" : "\n");
 
             var (shpStream, dbfStream) = await new XamarinFormsOpenShapeFileDialog().OpenShapeFileAsync();
 
             Assert.Null(shpStream);
             Assert.Null(dbfStream);
+            // The .shp file is left closed: no stream still holds it.
+            System.IO.File.Open(shp, FileMode.Open, FileAccess.Read, FileShare.None).Dispose();
         }
     }
 }

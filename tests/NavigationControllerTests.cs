@@ -173,5 +173,20 @@ namespace Solribex.Presentation.View.XamarinForms.Tests
             Assert.Equal("output", await rooted);
             Assert.Equal("App", controller.Title);
         }
+
+        [Fact]
+        public async Task TheControllerWithSyncPopsToItsFirstPage()
+        {
+            var first = new XamarinFormsPaginaInicial();
+            var controller = new XamarinFormsNavigationControllerWithSync(new ApplicationMetadata("App"), new SynchronizationContext(), first);
+            _ = controller.PushAsync(new TextPage("First"), "a");
+            _ = controller.PushAsync(new TextPage("Second"), "b");
+
+            await controller.PopToRootAsync();
+
+            Assert.Equal(new Page[] { first }, controller.Navigation.NavigationStack);
+            Assert.Equal(0, controller.NavigationStackCount);
+            Assert.Equal("App", controller.Title);
+        }
     }
 }

@@ -23,11 +23,14 @@ namespace Solribex.Presentation.View.XamarinForms.Tests
         {
             Assert.False(this.dispatcher.SetBindableProperty(this.holder, Holder.TextProperty, this.holder.Text));
             Assert.False(this.dispatcher.SetBindableProperty(this.holder, Holder.TextProperty, new string("old".ToCharArray())));
-            Assert.False(this.dispatcher.SetBindableProperty<string>(this.holder, Holder.TextProperty, null));
             Assert.Equal("old", this.holder.Text);
 
             Assert.True(this.dispatcher.SetBindableProperty(this.holder, Holder.TextProperty, "new"));
             Assert.Equal("new", this.holder.Text);
+
+            Assert.True(this.dispatcher.SetBindableProperty<string>(this.holder, Holder.TextProperty, null));
+            Assert.Null(this.holder.Text);
+            Assert.False(this.dispatcher.SetBindableProperty<string>(this.holder, Holder.TextProperty, null));
         }
 
         [Fact]

@@ -133,9 +133,11 @@ namespace Solribex.Presentation.View.XamarinForms.Navigations
                     await this.Navigation.PopAllPopupAsync(true).WithSync();
                 }
 
-                // Only the bottom entry, the root presenter, is kept so the local stack matches
-                // the page stack left by PopToRootAsync.
-                while (this.NavigationStackCount > 1)
+                // Entries are popped until the page that PopToRootAsync keeps is on top, so the
+                // local stack matches the page stack; the initial page has no entry, so presenters
+                // pushed above it are all popped.
+                while (this.NavigationStackCount > 0 &&
+                       !object.ReferenceEquals(this.CurrentPresenter, this.Navigation.NavigationStack[0]))
                 {
                     this.navigationStack.Pop(); 
                 }

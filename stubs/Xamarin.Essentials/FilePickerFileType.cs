@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Essentials on Android: the file types that a pick allows, per platform.
+using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Xamarin.Essentials
 {
@@ -14,9 +14,12 @@ namespace Xamarin.Essentials
         }
 
         /// <summary>
-        /// The file types given for Android, the platform this stand-in stands for.
+        /// The file types given for Android, the platform this stand-in stands for; a map without
+        /// Android is not supported there.
         /// </summary>
         internal IEnumerable<string> Value
-            => this.fileTypes.TryGetValue(DevicePlatform.Android, out var types) ? types : Enumerable.Empty<string>();
+            => this.fileTypes.TryGetValue(DevicePlatform.Android, out var types)
+                ? types
+                : throw new PlatformNotSupportedException("No file types are given for Android.");
     }
 }
