@@ -57,7 +57,7 @@ namespace Solribex.Presentation.View.XamarinForms
             }
             else
             {
-                var fileResults1 = await FilePicker.PickAsync(new PickOptions
+                var fileResult = await FilePicker.PickAsync(new PickOptions
                 {
                     PickerTitle = Messages.OpenFileDialog_Title,
                     FileTypes = fileTypes
@@ -65,7 +65,7 @@ namespace Solribex.Presentation.View.XamarinForms
 
                 // A single pick may be null when the user cancels; the loop below skips null
                 // results.
-                fileResults = new[] { fileResults1 };
+                fileResults = new[] { fileResult };
             }
 
             var streamDictionary = new Dictionary<string, Stream>();
